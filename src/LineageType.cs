@@ -1,0 +1,10 @@
+namespace Obmero
+{
+    public enum LineageType
+    {
+        Rectangular,
+        Pyramidal,
+        RectangularWithHeader,
+        Single
+    }
+}

@@ -1,0 +1,9 @@
+namespace Obmero
+{
+    public enum Sex
+    {
+        male,
+        female,
+        unknown
+    }
+}

@@ -1,0 +1,9 @@
+namespace Obmero
+{
+    public enum TextJustifyX
+    {
+        Left,
+        Right,
+        Center
+    }
+}

@@ -1,0 +1,9 @@
+namespace Obmero
+{
+    public enum TextJustifyY
+    {
+        Top,
+        Bottom,
+        Center
+    }
+}
