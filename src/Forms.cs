@@ -30,8 +30,8 @@ namespace Obmero
         {
             // The folder is ensured before any load so that a later save into it has somewhere to
             // write.
-            db.CheckPath(db.Inst.curDir + "data\\settings\\");
-            if (!System.IO.File.Exists(db.Inst.curDir + "data\\settings\\forms.xml"))
+            db.CheckPath(db.Inst.curDir + "data/settings/");
+            if (!System.IO.File.Exists(db.Inst.curDir + "data/settings/forms.xml"))
             {
                 // With no file yet, an empty "settings" root is used, so every form starts with no
                 // saved entry and keeps its designer position.
@@ -39,7 +39,7 @@ namespace Obmero
             }
             else
             {
-                xml = XElement.Load(db.Inst.curDir + "data\\settings\\forms.xml");
+                xml = XElement.Load(db.Inst.curDir + "data/settings/forms.xml");
             }
         }
 
@@ -72,7 +72,7 @@ namespace Obmero
 
                 // The whole file is rewritten on every save; any failure here or above is
                 // swallowed and the form's values are simply not stored.
-                xml.Save(db.Inst.curDir + "data\\settings\\forms.xml");
+                xml.Save(db.Inst.curDir + "data/settings/forms.xml");
             }
             catch (Exception) { }
         }

@@ -31,7 +31,7 @@ namespace Obmero {
 		}
 
 		public Langs() {
-			LoadLanguage(db.Inst.curDir + @"data\languages\pl.xml");
+			LoadLanguage(db.Inst.curDir + @"data/languages/pl.xml");
 		}
 
 		public void LoadLanguage(string fileName) {

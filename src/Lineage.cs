@@ -637,9 +637,9 @@ namespace Obmero
                 g.DrawImage(img, 0, 150);
 
                 // The header, note and footer images are loaded from curDir on every call.
-                Image img2 = Image.FromFile(db.Inst.curDir + "data\\gfx\\header.png");
-                Image img3 = Image.FromFile(db.Inst.curDir + "data\\gfx\\note.png");
-                Image img4 = Image.FromFile(db.Inst.curDir + "data\\gfx\\footer.png");
+                Image img2 = Image.FromFile(db.Inst.curDir + "data/gfx/header.png");
+                Image img3 = Image.FromFile(db.Inst.curDir + "data/gfx/note.png");
+                Image img4 = Image.FromFile(db.Inst.curDir + "data/gfx/footer.png");
 
                 g.DrawImage(img2, 0, 0, width, img2.Height);
                 g.DrawImage(img4, 0, height - 150, width, img4.Height);

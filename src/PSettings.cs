@@ -24,10 +24,10 @@ namespace Obmero
         {
             // Every call rereads and rewrites the whole file, so the latest save on disk wins and
             // nothing is cached in memory.
-            db.CheckPath(db.Inst.curDir + "data\\settings\\");
+            db.CheckPath(db.Inst.curDir + "data/settings/");
             System.Xml.Linq.XElement rootel;
             if (!System.IO.File.Exists(
-                    db.Inst.curDir + "data\\settings\\psettings.xml"))
+                    db.Inst.curDir + "data/settings/psettings.xml"))
             {
                 rootel = new System.Xml.Linq.XElement("psettings");
             }
@@ -35,7 +35,7 @@ namespace Obmero
             {
                 rootel =
                     System.Xml.Linq.XElement.Load(
-                        db.Inst.curDir + "data\\settings\\psettings.xml");
+                        db.Inst.curDir + "data/settings/psettings.xml");
             }
             System.Xml.Linq.XElement el = rootel.Element(name);
             if (el == null)
@@ -55,19 +55,19 @@ namespace Obmero
                 el.Attribute("value").Value = value.ToString();
             }
 
-            rootel.Save(db.Inst.curDir + "data\\settings\\psettings.xml");
+            rootel.Save(db.Inst.curDir + "data/settings/psettings.xml");
         }
 
         public string LoadString(string name)
         {
-            db.CheckPath(db.Inst.curDir + "data\\settings\\");
+            db.CheckPath(db.Inst.curDir + "data/settings/");
             System.Xml.Linq.XElement rootel;
             if (System.IO.File.Exists(
-                    db.Inst.curDir + "data\\settings\\psettings.xml"))
+                    db.Inst.curDir + "data/settings/psettings.xml"))
             {
                 rootel =
                     System.Xml.Linq.XElement.Load(
-                        db.Inst.curDir + "data\\settings\\psettings.xml");
+                        db.Inst.curDir + "data/settings/psettings.xml");
             }
             else
             {
@@ -89,14 +89,14 @@ namespace Obmero
 
         public object LoadObject(string name)
         {
-            db.CheckPath(db.Inst.curDir + "data\\settings\\");
+            db.CheckPath(db.Inst.curDir + "data/settings/");
             System.Xml.Linq.XElement rootel;
             if (System.IO.File.Exists(
-                    db.Inst.curDir + "data\\settings\\psettings.xml"))
+                    db.Inst.curDir + "data/settings/psettings.xml"))
             {
                 rootel =
                     System.Xml.Linq.XElement.Load(
-                        db.Inst.curDir + "data\\settings\\psettings.xml");
+                        db.Inst.curDir + "data/settings/psettings.xml");
             }
             else
             {
@@ -118,14 +118,14 @@ namespace Obmero
 
         public int LoadInt(string name)
         {
-            db.CheckPath(db.Inst.curDir + "data\\settings\\");
+            db.CheckPath(db.Inst.curDir + "data/settings/");
             System.Xml.Linq.XElement rootel;
             if (System.IO.File.Exists(
-                    db.Inst.curDir + "data\\settings\\psettings.xml"))
+                    db.Inst.curDir + "data/settings/psettings.xml"))
             {
                 rootel =
                     System.Xml.Linq.XElement.Load(
-                        db.Inst.curDir + "data\\settings\\psettings.xml");
+                        db.Inst.curDir + "data/settings/psettings.xml");
             }
             else
             {
@@ -148,14 +148,14 @@ namespace Obmero
 
         public int LoadInt(string name, int defaultValue)
         {
-            db.CheckPath(db.Inst.curDir + "data\\settings\\");
+            db.CheckPath(db.Inst.curDir + "data/settings/");
             System.Xml.Linq.XElement rootel;
             if (System.IO.File.Exists(
-                    db.Inst.curDir + "data\\settings\\psettings.xml"))
+                    db.Inst.curDir + "data/settings/psettings.xml"))
             {
                 rootel =
                     System.Xml.Linq.XElement.Load(
-                        db.Inst.curDir + "data\\settings\\psettings.xml");
+                        db.Inst.curDir + "data/settings/psettings.xml");
             }
             else
             {

@@ -73,19 +73,19 @@ namespace Obmero
         {
             curDir = AppDomain.CurrentDomain.BaseDirectory;
 
-            yearsFile = curDir + "data\\db\\years.xml";
-            pigeonsFile = curDir + "data\\db\\pigeons.xml";
-            racesFile = curDir + "data\\db\\races.xml";
-            exhibitionsFile = curDir + "data\\db\\exhibitions.xml";
-            pairsFile = curDir + "data\\db\\pairs.xml";
-            breedersFile = curDir + "data\\db\\breeders.xml";
-            photosPath = "data\\db\\photos\\";
-            achievesFile = curDir + "data\\db\\achieves.xml";
-            catsFile = curDir + "data\\cats.xml";
-            costRevenuesFile = curDir + "data\\db\\costRevenues.xml";
-            flightsFile = curDir + "data\\db\\flights.xml";
+            yearsFile = curDir + "data/db/years.xml";
+            pigeonsFile = curDir + "data/db/pigeons.xml";
+            racesFile = curDir + "data/db/races.xml";
+            exhibitionsFile = curDir + "data/db/exhibitions.xml";
+            pairsFile = curDir + "data/db/pairs.xml";
+            breedersFile = curDir + "data/db/breeders.xml";
+            photosPath = "data/db/photos/";
+            achievesFile = curDir + "data/db/achieves.xml";
+            catsFile = curDir + "data/cats.xml";
+            costRevenuesFile = curDir + "data/db/costRevenues.xml";
+            flightsFile = curDir + "data/db/flights.xml";
 
-            timeTablePath = curDir + "data\\db\\notes\\";
+            timeTablePath = curDir + "data/db/notes/";
 
             pigeons = new Dictionary<string, Pigeon>();
             exhibitions = new Dictionary<string, Exhibition>();
@@ -1229,24 +1229,24 @@ namespace Obmero
         /// </summary>
         public void CreateBackup(string destFolder)
         {
-            CheckPath("data\\db\\");
-            string[] files = Directory.GetFiles("data\\db\\", "*.*", SearchOption.AllDirectories);
+            CheckPath("data/db/");
+            string[] files = Directory.GetFiles("data/db/", "*.*", SearchOption.AllDirectories);
 
 
             // A separator is appended when missing, so the relative paths below join onto the
             // folder correctly.
             if (destFolder[destFolder.Length - 1] != '\\' && destFolder[destFolder.Length - 1] != '/')
-                destFolder += '\\';
+                destFolder += '/';
 
-            CheckPath(destFolder + "data\\");
-            StreamWriter sw = new StreamWriter(destFolder + "data\\backup.txt");
+            CheckPath(destFolder + "data/");
+            StreamWriter sw = new StreamWriter(destFolder + "data/backup.txt");
             sw.WriteLine("Backup from " + DateTime.Now.ToShortDateString());
 
             foreach (string s in files)
             {
                 // Each file's folder is created inside the destination before copying. Files
                 // already in the destination are overwritten.
-                CheckPath(destFolder + Path.GetDirectoryName(s) + "\\");
+                CheckPath(destFolder + Path.GetDirectoryName(s) + "/");
                 File.Copy(AppDomain.CurrentDomain.BaseDirectory + s, destFolder + s, true);
                 sw.WriteLine(AppDomain.CurrentDomain.BaseDirectory + s);
             }

@@ -129,8 +129,12 @@ namespace Obmero
         private void button1_Click(object sender, EventArgs e)
         {
             // Builds an HTML page from the current table contents, in their current sort order,
-            // and opens the returned target with the shell.
-            Process.Start(HtmlGenerator.GenerateHtmlByListView(lvRaces, Langs.Inst.GetString("racesBig"), ""));
+            // and opens the returned target with the shell (xdg-open on Unix).
+            string page = HtmlGenerator.GenerateHtmlByListView(lvRaces, Langs.Inst.GetString("racesBig"), "");
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                Process.Start("xdg-open", "\"" + page + "\"");
+            else
+                Process.Start(page);
         }
 
         private void panel1_Paint(object sender, PaintEventArgs e)
