@@ -174,7 +174,18 @@ namespace Obmero
 
         public void LoadYears()
         {
-            years.Add(2014);
+            if (!File.Exists(yearsFile))
+            {
+                years.Add(2014);
+                return;
+            }
+            XElement xml = XElement.Load(yearsFile);
+            foreach (XElement node in xml.Descendants("year"))
+            {
+                int year = 0;
+                SetIfNotNull(node, ref year);
+                years.Add(year);
+            }
         }
 
         public void LoadPigeons()
@@ -322,6 +333,8 @@ namespace Obmero
             {
                 Pair newPair = new Pair();
                 XElement el;
+                el = node.Element("id");
+                SetIfNotNull(el, ref newPair.id);
                 el = node.Element("archived");
                 SetIfNotNull(el, ref newPair.archived);
                 el = node.Element("visible");
@@ -488,7 +501,7 @@ namespace Obmero
                 SetIfNotNull(node.Element("month"), ref newFlight.month);
                 SetIfNotNull(node.Element("year"), ref newFlight.year);
                 SetIfNotNull(node.Element("race"), ref newFlight.race);
-                SetIfNotNull(node.Element("time"), ref newFlight.time);
+                SetIfNotNull(node.Element("archived"), ref newFlight.archived);
 
                 IEnumerable<XElement> pigeonsNodes = node.Descendants("pigeon");
 
