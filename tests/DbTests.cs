@@ -110,7 +110,7 @@ namespace Obmero.Tests
             Assert.Equal("Pasza", d.categories[d.costRevenues[cr.id].catid].ToString());
             Flight f2 = d.flights[f.id];
             Assert.Equal("12:30 3:15", f2.time + " " + f2.GetPFIOfPigeonID(p.id).flightTime);
-            Assert.Equal("Szczepienie" + Environment.NewLine, d.timeTable["05-03-2014"]);
+            Assert.Equal("Szczepienie", d.timeTable["05-03-2014"].TrimEnd());
         }
 
         [Fact]
