@@ -169,7 +169,7 @@ namespace Obmero
 
             text = AddDots(g, Langs.Inst.GetString("race"), width - margin2 - width / 5, h4);
             g.DrawString(text, h4, brushFont, margin + mar, 470);
-            g.DrawString(c.race, h4, brushFont, margin + mar + 90, 465);
+            g.DrawString(c.race != null && db.Inst.races.ContainsKey(c.race) ? db.Inst.races[c.race].name : "", h4, brushFont, margin + mar + 90, 465);
 
             int tableHeight = DrawTable(g, 560, c);
 

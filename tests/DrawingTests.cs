@@ -15,6 +15,15 @@ namespace Obmero.Tests
             return false;
         }
 
+        static bool Same(Bitmap a, Bitmap b)
+        {
+            for (int x = 0; x < a.Width; x++)
+                for (int y = 0; y < a.Height; y++)
+                    if (a.GetPixel(x, y) != b.GetPixel(x, y))
+                        return false;
+            return true;
+        }
+
         [Fact]
         public void PedigreeIsDrawnInEveryLayout()
         {
@@ -53,7 +62,11 @@ namespace Obmero.Tests
         [Fact]
         public void JudgingCardIsDrawn()
         {
+            db d = TestDb.Reset();
+            Race race = new Race("Kryska");
+            d.AddRace(race);
             RatingCard card = new RatingCard();
+            card.race = race.id;
             card.birdCage = "12";
             card.ringNumber = "PL-0123-2014-3";
             card.generalRate = 95.5;
@@ -62,6 +75,9 @@ namespace Obmero.Tests
             Bitmap bmp = (Bitmap)RatingCardGenerator.Inst.GenerateCard(card);
             Assert.Equal(new Size(1180, 1536), bmp.Size);
             Assert.True(Drawn(bmp));
+            race.name = "Garłacz";
+            Bitmap renamed = (Bitmap)RatingCardGenerator.Inst.GenerateCard(card);
+            Assert.False(Same(bmp, renamed));
         }
 
         [Fact]
