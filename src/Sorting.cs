@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Linq;
+using System.Globalization;
 
 namespace Obmero
 {
@@ -151,8 +152,8 @@ namespace Obmero
                 return -1;
             }
             
-            double firstSize = Convert.ToDouble(first.ringSize.Replace('.', ','));
-            double secondSize = Convert.ToDouble(second.ringSize.Replace('.', ','));
+            double firstSize = Convert.ToDouble(first.ringSize.Replace('.', ','), CultureInfo.GetCultureInfo("pl-PL"));
+            double secondSize = Convert.ToDouble(second.ringSize.Replace('.', ','), CultureInfo.GetCultureInfo("pl-PL"));
             if (firstSize > secondSize)
                 return -1;
             if (firstSize < secondSize)

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using System.IO;
+using System.Globalization;
 
 
 namespace Obmero
@@ -147,7 +148,7 @@ namespace Obmero
         private void SetIfNotNull(XElement x, ref double s)
         {
             if (x != null)
-                s = Convert.ToDouble(Filtering.DotsToCommas(x.Value.Trim()));
+                s = Convert.ToDouble(Filtering.DotsToCommas(x.Value.Trim()), CultureInfo.GetCultureInfo("pl-PL"));
             else
                 s = 0;
         }
@@ -157,7 +158,7 @@ namespace Obmero
             // Same parsing path as the double overload. Money values are read as decimal so
             // amounts keep their exact digits.
             if (x != null)
-                s = Convert.ToDecimal(Filtering.DotsToCommas(x.Value.Trim()));
+                s = Convert.ToDecimal(Filtering.DotsToCommas(x.Value.Trim()), CultureInfo.GetCultureInfo("pl-PL"));
             else
                 s = 0;
         }
@@ -747,7 +748,7 @@ namespace Obmero
             CheckPath(timeTablePath);
             // Passing false overwrites the note file instead of appending to it.
             StreamWriter sr = new StreamWriter(timeTablePath + date + ".ttn", false);
-            sr.WriteLine(timeTable[date]);
+            sr.Write(timeTable[date]);
             sr.Close();
         }
 
@@ -1051,6 +1052,8 @@ namespace Obmero
                         idxs.Add(i);
                     i++;
                 }
+                // Removed from the end, so the earlier indexes stay valid.
+                idxs.Reverse();
                 foreach (int idx in idxs)
                     ptemp.Value.pigeons.RemoveAt(idx);
             }
@@ -1242,8 +1245,8 @@ namespace Obmero
         /// </summary>
         public void CreateBackup(string destFolder)
         {
-            CheckPath("data/db/");
-            string[] files = Directory.GetFiles("data/db/", "*.*", SearchOption.AllDirectories);
+            CheckPath(curDir + "data/db/");
+            string[] files = Directory.GetFiles(curDir + "data/db/", "*.*", SearchOption.AllDirectories);
 
 
             // A separator is appended when missing, so the relative paths below join onto the
@@ -1252,19 +1255,20 @@ namespace Obmero
                 destFolder += '/';
 
             CheckPath(destFolder + "data/");
-            StreamWriter sw = new StreamWriter(destFolder + "data/backup.txt");
-            sw.WriteLine("Backup from " + DateTime.Now.ToShortDateString());
-
-            foreach (string s in files)
+            using (StreamWriter sw = new StreamWriter(destFolder + "data/backup.txt"))
             {
-                // Each file's folder is created inside the destination before copying. Files
-                // already in the destination are overwritten.
-                CheckPath(destFolder + Path.GetDirectoryName(s) + "/");
-                File.Copy(AppDomain.CurrentDomain.BaseDirectory + s, destFolder + s, true);
-                sw.WriteLine(AppDomain.CurrentDomain.BaseDirectory + s);
-            }
+                sw.WriteLine("Backup from " + DateTime.Now.ToShortDateString());
 
-            sw.Close();
+                foreach (string file in files)
+                {
+                    // Each file's folder is created inside the destination before copying. Files
+                    // already in the destination are overwritten.
+                    string s = file.Substring(curDir.Length);
+                    CheckPath(destFolder + Path.GetDirectoryName(s) + "/");
+                    File.Copy(AppDomain.CurrentDomain.BaseDirectory + s, destFolder + s, true);
+                    sw.WriteLine(AppDomain.CurrentDomain.BaseDirectory + s);
+                }
+            }
         }
 
     }

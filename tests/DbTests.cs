@@ -1,8 +1,10 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -84,7 +86,11 @@ namespace Obmero.Tests
 
             d.EditNote("05-03-2014", "Szczepienie");
 
+            // Saved numbers read back the same on a locale with a decimal dot.
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
             d = TestDb.Reload();
+            Thread.CurrentThread.CurrentCulture = culture;
             Pigeon p2 = d.pigeons[p.id];
             Assert.Equal("PL-0123-2014-456", p2.ringNumber);
             Assert.Equal(Sex.male, p2.GetSex());
@@ -110,7 +116,7 @@ namespace Obmero.Tests
             Assert.Equal("Pasza", d.categories[d.costRevenues[cr.id].catid].ToString());
             Flight f2 = d.flights[f.id];
             Assert.Equal("12:30 3:15", f2.time + " " + f2.GetPFIOfPigeonID(p.id).flightTime);
-            Assert.Equal("Szczepienie", d.timeTable["05-03-2014"].TrimEnd());
+            Assert.Equal("Szczepienie", d.timeTable["05-03-2014"]);
         }
 
         [Fact]
@@ -248,7 +254,11 @@ namespace Obmero.Tests
 
             d.AddRace(new Race("Homer"));
             string dest = Path.Combine(Path.GetTempPath(), "pigeons-backup-" + Guid.NewGuid().ToString("N"));
+            // A file dialog may have moved the working folder.
+            string workingFolder = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(Path.GetTempPath());
             d.CreateBackup(dest);
+            Directory.SetCurrentDirectory(workingFolder);
             Assert.Equal(File.ReadAllText(d.curDir + "data/db/races.xml"), File.ReadAllText(dest + "/data/db/races.xml"));
             Assert.True(File.Exists(dest + "/data/db/photos/PL-0123-2014-1.png"));
             Assert.Contains(d.curDir + "data/db/races.xml", File.ReadAllText(dest + "/data/backup.txt"));

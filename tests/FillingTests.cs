@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -30,6 +32,14 @@ namespace Obmero.Tests
             Assert.Equal("PL-0456-2014-1 PL-0123-2012-5 PL-0123-2014-100 PL-0123-2014-20 BE-0100-2010-1 DE-0900-2010-1", string.Join(" ", list));
             Sorting.SortPigeonListByRingNumber(list, SortType.Ascending);
             Assert.Equal("DE-0900-2010-1", list[0].ringNumber);
+
+            // Ring sizes with a decimal comma sort the same on a locale with a decimal dot.
+            List<Pigeon> sizes = new List<Pigeon> { TestDb.NewPigeon("PL", "1,5", 2014, "1", ""), TestDb.NewPigeon("PL", "10", 2014, "1", "") };
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+            Sorting.SortPigeonListByRingNumber(sizes, SortType.Descending);
+            Thread.CurrentThread.CurrentCulture = culture;
+            Assert.Equal("PL-10-2014-1 PL-1,5-2014-1", string.Join(" ", sizes));
         }
 
         [Fact]
