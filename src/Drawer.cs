@@ -55,9 +55,9 @@ namespace Obmero
             StringBuilder rebuild = new StringBuilder();
             for (int i = 0; i < words.Count; i++)
             {
-                // Each word is measured against the whole text built so far, not the current line,
-                // so once the total passes maxWidth every later word starts a new line.
-                int w = (int)g.MeasureString(rebuild.ToString() + ' ' + words[i], font).Width;
+                // Each word is measured against the current line, the text after the last break.
+                string built = rebuild.ToString();
+                int w = (int)g.MeasureString(built.Substring(built.LastIndexOf('\n') + 1) + ' ' + words[i], font).Width;
                 // A single word wider than maxWidth is still placed whole on its own line.
                 if (w > maxWidth)
                     rebuild.Append('\n' + words[i]);
@@ -95,7 +95,11 @@ namespace Obmero
                 // Wrapping uses the font from before the reduction in this pass, while height is
                 // measured with the smaller one.
                 note = Obmero.Drawer.DivideText(g, orgNote, maxWidth, fo);
-                fo = new Font(font.FontFamily, fo.Size - 0.5f, font.Style);
+                Font smaller = new Font(font.FontFamily, fo.Size - 0.5f, font.Style);
+                // Only the fonts made here are released, never the caller's.
+                if (fo != font)
+                    fo.Dispose();
+                fo = smaller;
                 height = (int)g.MeasureString(note, fo).Height;
             } while (height > maxHeight && !(fo.Size <= 5));
 
@@ -140,6 +144,7 @@ namespace Obmero
                 // back.
                 g.DrawString(note, fo, brushFont, posX + sizeText.Width, posY, sf);
             }
+            fo.Dispose();
         }
     }
 }

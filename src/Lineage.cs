@@ -258,9 +258,9 @@ namespace Obmero
                 int newWidth, newHeight;
                 // The sex icon is scaled into a 25x25 corner square, 5 px in from the box's
                 // top-left.
-                GetImageSize(img, 25, 25, out newWidth, out newHeight);
                 if (img != null)
                 {
+                    GetImageSize(img, 25, 25, out newWidth, out newHeight);
                     g.DrawImage(img, 5 + rx, 5 + ry, newWidth, newHeight);
                 }
 
@@ -378,9 +378,9 @@ namespace Obmero
                 }
                 int newWidth, newHeight;
                 Image img = d.pigeons[node.id].GetSexImage();
-                GetImageSize(img, 25, 25, out newWidth, out newHeight);
                 if (img != null)
                 {
+                    GetImageSize(img, 25, 25, out newWidth, out newHeight);
                     g.DrawImage(img, 5 + rx, 5 + ry, newWidth, newHeight);
                 }
 
@@ -478,9 +478,9 @@ namespace Obmero
 
                 Image img = d.pigeons[node.id].GetSexImage();
                 int newWidth, newHeight;
-                GetImageSize(img, 25, 25, out newWidth, out newHeight);
                 if (img != null)
                 {
+                    GetImageSize(img, 25, 25, out newWidth, out newHeight);
                     g.DrawImage(img, 5 + rx, 5 + ry, newWidth, newHeight);
                 }
 
@@ -635,8 +635,10 @@ namespace Obmero
                 this.DrawRectangularHeader(g2, n, 0, sright, (height / 2) - (height / 3 / 2), rh, height / 3);
                 width = dw2; height = dh2;
                 g.DrawImage(img, 0, 150);
+                g2.Dispose(); img.Dispose();
 
-                // The header, note and footer images are loaded from curDir on every call.
+                // The header, note and footer images are loaded from curDir on every call and
+                // released once drawn.
                 Image img2 = Image.FromFile(db.Inst.curDir + "data/gfx/header.png");
                 Image img3 = Image.FromFile(db.Inst.curDir + "data/gfx/note.png");
                 Image img4 = Image.FromFile(db.Inst.curDir + "data/gfx/footer.png");
@@ -644,6 +646,7 @@ namespace Obmero
                 g.DrawImage(img2, 0, 0, width, img2.Height);
                 g.DrawImage(img4, 0, height - 150, width, img4.Height);
                 g.DrawImage(img3, 50, height - 150 - 250-10, width-100, 250);
+                img2.Dispose(); img3.Dispose(); img4.Dispose();
 
                 Drawer.DrawNote(g, 50, height - 150 - 250-10, width-100, 250, Obmero.TextJustifyX.Center, Obmero.TextJustifyY.Center, db.Inst.pigeons[pid].bigNote, noteFont2, brushFont);
 

@@ -192,6 +192,7 @@ namespace Obmero
 
             // Drawn inside the bottom margin strip, below the frame.
             Drawer.DrawNote(g, margin, height - margin, width - margin2, margin, TextJustifyX.Right, TextJustifyY.Top, footer, h7, brushFont);
+            g.Dispose();
             return bmp;
         }
     }
