@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO;
+using System.Linq;
 
 namespace Obmero
 {
@@ -406,7 +407,8 @@ namespace Obmero
             BeginFill(cb);
             foreach (string item in list)
             {
-                if (item != null && cb.Items.IndexOf(item) == -1 && item != "")
+                // The box holds ImageObj items, so a path is looked for by their fileName.
+                if (item != null && !cb.Items.Cast<ImageObj>().Any(o => o.fileName == item) && item != "")
                     cb.Items.Add(new ImageObj(item, Path.GetFileNameWithoutExtension(item)));
             }
             EndFill(cb);

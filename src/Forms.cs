@@ -63,10 +63,12 @@ namespace Obmero
                     el = xml.Element(frm.Name);
                 }
 
-                el.Element("posX").Value = frm.Location.X.ToString();
-                el.Element("posY").Value = frm.Location.Y.ToString();
-                el.Element("width").Value = frm.Size.Width.ToString();
-                el.Element("height").Value = frm.Size.Height.ToString();
+                // A minimized or maximized form keeps its normal place and size in RestoreBounds.
+                Rectangle bounds = frm.WindowState == FormWindowState.Normal ? frm.Bounds : frm.RestoreBounds;
+                el.Element("posX").Value = bounds.X.ToString();
+                el.Element("posY").Value = bounds.Y.ToString();
+                el.Element("width").Value = bounds.Width.ToString();
+                el.Element("height").Value = bounds.Height.ToString();
                 // The window state is stored as its integer value and cast back on load.
                 el.Element("windowState").Value = ((int)frm.WindowState).ToString();
 

@@ -149,7 +149,8 @@ namespace Obmero
 
         private void button2_Click_1(object sender, EventArgs e)
         {
-            if (this.lvRaces.SelectedItems.Count > 0)
+            // Whitespace-only names are ignored, as when adding.
+            if (this.lvRaces.SelectedItems.Count > 0 && this.tbEditRace.Text.Trim() != "")
             {
                 // The name is changed in place on the stored Race object. It is saved to disk only
                 // when autoSaveAndSort is on, and the check for existing names is not applied.
