@@ -46,7 +46,7 @@ namespace Obmero
             this.cbMonitoring.TabIndex = 0;
             this.cbMonitoring.Text = "Monitoruj jajka";
             this.cbMonitoring.UseVisualStyleBackColor = true;
-            this.cbMonitoring.CheckedChanged += new System.EventHandler(this.checkBox1_CheckedChanged);
+            this.cbMonitoring.CheckedChanged += new System.EventHandler(this.cbMonitoring_CheckedChanged);
             // 
             // panel
             // 
@@ -182,7 +182,7 @@ namespace Obmero
             Close();
         }
 
-        private void checkBox1_CheckedChanged(object sender, EventArgs e)
+        private void cbMonitoring_CheckedChanged(object sender, EventArgs e)
         {
             panel.Enabled = cbMonitoring.Checked;
         }

@@ -62,7 +62,7 @@ namespace Obmero
             this.btnEdit.TabIndex = 11;
             this.btnEdit.Text = "Edytuj";
             this.btnEdit.UseVisualStyleBackColor = true;
-            this.btnEdit.Click += new System.EventHandler(this.button2_Click_1);
+            this.btnEdit.Click += new System.EventHandler(this.btnEdit_Click);
             // 
             // tbEditRace
             // 
@@ -126,7 +126,7 @@ namespace Obmero
             this.btnAdd.TabIndex = 7;
             this.btnAdd.Text = "Dodaj rasę";
             this.btnAdd.UseVisualStyleBackColor = true;
-            this.btnAdd.Click += new System.EventHandler(this.button2_Click);
+            this.btnAdd.Click += new System.EventHandler(this.btnAdd_Click);
             // 
             // btnDelete
             // 
@@ -183,7 +183,7 @@ namespace Obmero
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Edycja i dodawanie ras";
-            this.Load += new System.EventHandler(this.frmAddEditRace_Load);
+            this.Load += new System.EventHandler(this.frmRaces_Load);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.frmRaces_FormClosed);
             this.panel1.ResumeLayout(false);
             this.panel1.PerformLayout();

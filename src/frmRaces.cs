@@ -43,7 +43,7 @@ namespace Obmero
             list.EndUpdate();
         }
 
-        private void frmAddEditRace_Load(object sender, EventArgs e)
+        private void frmRaces_Load(object sender, EventArgs e)
         {
             LoadRaces(ref lvRaces);
         }
@@ -60,7 +60,7 @@ namespace Obmero
             inverted = !inverted;
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void btnAdd_Click(object sender, EventArgs e)
         {
             // Whitespace-only names are ignored. A name that passes this check is stored
             // untrimmed.
@@ -147,7 +147,7 @@ namespace Obmero
 
         }
 
-        private void button2_Click_1(object sender, EventArgs e)
+        private void btnEdit_Click(object sender, EventArgs e)
         {
             // Whitespace-only names are ignored, as when adding.
             if (this.lvRaces.SelectedItems.Count > 0 && this.tbEditRace.Text.Trim() != "")
