@@ -33,10 +33,7 @@ namespace Obmero
         /// </summary>
         static Props()
         {
-            Assembly asm = Assembly.GetEntryAssembly();
-            AssemblyName asmName = asm.GetName();
-            Version version = asmName.Version;
-            appVersion = version.ToString();
+            appVersion = Assembly.GetEntryAssembly().GetName().Version.ToString();
             // Licence details are filled in at type initialisation, so lic is never null once
             // Props is touched.
             LoadLic();

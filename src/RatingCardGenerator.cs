@@ -109,7 +109,7 @@ namespace Obmero
                     {
                         if (k >= card.rates.Count) break;
                         if (card.rates[k] != "")
-                            Drawer.DrawNote(g, margin + mar + col1 + col2 + col3 / 3 * j, y2 + i * 60, col3 / 3, 60, TextJustifyX.Center, TextJustifyY.Center, card.rates[k].ToString(), tableFont, brushFont);
+                            Drawer.DrawNote(g, margin + mar + col1 + col2 + col3 / 3 * j, y2 + i * 60, col3 / 3, 60, TextJustifyX.Center, TextJustifyY.Center, card.rates[k], tableFont, brushFont);
                         k++;
                     }
                     Drawer.DrawNote(g, margin + mar, y2 + i * 60, col1, 60, TextJustifyX.Center, TextJustifyY.Center, (1 + i).ToString(), tableFont, brushFont);

@@ -293,7 +293,7 @@ namespace Obmero
                     SetIfNotNull(card.Element("ringNumber"), ref pInfo.card.ringNumber);
                     IEnumerable<XElement> rates = card.Descendants("rate");
                     foreach (XElement ch in rates)
-                        pInfo.card.rates[(int)ch.Attribute("pos")] = ch.Value.ToString();
+                        pInfo.card.rates[(int)ch.Attribute("pos")] = ch.Value;
 
                     newExhibition.pigeons.Add(pInfo);
                 }
@@ -852,8 +852,7 @@ namespace Obmero
         /// </summary>
         public bool YearExists(int year)
         {
-            int tmp = years.IndexOf(year);
-            return tmp == -1 ? false : true;
+            return years.IndexOf(year) != -1;
         }
 
         /// <summary>
@@ -1178,7 +1177,7 @@ namespace Obmero
         {
             // Auto-save is turned off while records are flagged and then restored. Each file is
             // then written once, below, instead of once per changed record.
-            bool as_temp = autoSaveAndSort;
+            bool savedAutoSave = autoSaveAndSort;
             autoSaveAndSort = false;
             foreach (var ex in exhibitions)
             {
@@ -1190,7 +1189,7 @@ namespace Obmero
                 if (p.Value.year == year)
                     p.Value.archived = true;
             }
-            autoSaveAndSort = as_temp;
+            autoSaveAndSort = savedAutoSave;
 
             // The year itself is removed from the list after its exhibitions and pairs have been
             // marked archived.
@@ -1265,8 +1264,8 @@ namespace Obmero
                     // already in the destination are overwritten.
                     string s = file.Substring(curDir.Length);
                     CheckPath(destFolder + Path.GetDirectoryName(s) + "/");
-                    File.Copy(AppDomain.CurrentDomain.BaseDirectory + s, destFolder + s, true);
-                    sw.WriteLine(AppDomain.CurrentDomain.BaseDirectory + s);
+                    File.Copy(curDir + s, destFolder + s, true);
+                    sw.WriteLine(curDir + s);
                 }
             }
         }
