@@ -89,11 +89,11 @@ namespace Obmero
             if (male != "")
             {
                 n.male = CreateLineage(male, depth + 1, maxDepth);
-            } else n.male = null; 
+            }
             if (female != "")
             {
                 n.female = CreateLineage(female, depth + 1, maxDepth);
-            } else n.female = null;
+            }
             return n;
         }
 
@@ -106,17 +106,16 @@ namespace Obmero
         public void GetImageSize(Image img, int maxWidth, int maxHeight, out int newWidth, out int newHeight)
         {
             double ratio;
-            ratio = (double)img.Size.Width / img.Size.Height;
             if (img.Size.Width < img.Size.Height)
             {
-                ratio = (double)(maxHeight) / img.Size.Height;
+                ratio = (double)maxHeight / img.Size.Height;
                 newWidth = (int)(ratio * img.Size.Width);
                 newHeight = maxHeight;
             }            
             else
             {
                 ratio = (double)maxWidth / img.Size.Width;
-                newWidth = (int)maxWidth;
+                newWidth = maxWidth;
                 newHeight = (int)(ratio * img.Size.Height);
             }
         }
@@ -153,33 +152,27 @@ namespace Obmero
             }
 
             Node np = null, nm = null;
-            if (node == null)
+            if (node != null)
             {
-                nm = null; np = null;
-            }
-            else
-            {
-                if (node.male == null) np = null;
-                else np = node.male;
-                if (node.female == null) nm = null;
-                else nm = node.female;
+                np = node.male;
+                nm = node.female;
             }
             if (depth == 0)
             {
                 // Each parent box is 90% of the subject box height. The father is pinned topspace
                 // from the top edge and the mother topspace from the bottom edge, so the two sit
                 // symmetrically whatever the subject height.
-                int rheight3 = (int)(rheight * 0.9);
+                int parentHeight = (int)(rheight * 0.9);
 
-                DrawRectangular(g, np, depth + 1, rx + rwidth + sright, topspace, rwidth, rheight3);
-                DrawRectangular(g, nm, depth + 1, rx + rwidth + sright, this.height - topspace - rheight3, rwidth, rheight3);
+                DrawRectangular(g, np, depth + 1, rx + rwidth + sright, topspace, rwidth, parentHeight);
+                DrawRectangular(g, nm, depth + 1, rx + rwidth + sright, this.height - topspace - parentHeight, rwidth, parentHeight);
 
                 
                 // "10" is drawn on the upper (father) branch and "01" on the lower (mother)
                 // branch. The same pairing is used at every depth.
-                g.DrawString("10", raceFont, brushFont, rx + rwidth + sr, topspace + rheight3 / 2 - 20);
-                g.DrawString("01", raceFont, brushFont, rx + rwidth + sr, this.height - topspace - rheight3 / 2);
-                g.DrawLine(linePen, rx + rwidth + sr, this.height - topspace - rheight3 / 2, rx + rwidth + sr, topspace + rheight3 / 2);
+                g.DrawString("10", raceFont, brushFont, rx + rwidth + sr, topspace + parentHeight / 2 - 20);
+                g.DrawString("01", raceFont, brushFont, rx + rwidth + sr, this.height - topspace - parentHeight / 2);
+                g.DrawLine(linePen, rx + rwidth + sr, this.height - topspace - parentHeight / 2, rx + rwidth + sr, topspace + parentHeight / 2);
 
                 if (photos.Count != 0)
                 {
@@ -187,9 +180,9 @@ namespace Obmero
                     int py = ry + rheight / 2;
                     int px = rx + rwidth + sright + rwidth / 2 + topspace2;
                     // The photo fits the vertical gap between the two depth-1 boxes: height -
-                    // 2*topspace - 2*rheight3 - 10. It is centred on the subject's midline, one
+                    // 2*topspace - 2*parentHeight - 10. It is centred on the subject's midline, one
                     // column to the right.
-                    GetImageSize(photos[0], rwidth + sr + sright - 30, this.height - topspace - rheight3 - (topspace + rheight3 + 10), out newWidth2, out newHeight2);
+                    GetImageSize(photos[0], rwidth + sr + sright - 30, this.height - topspace - parentHeight - (topspace + parentHeight + 10), out newWidth2, out newHeight2);
                     g.DrawImage(photos[0], px - newWidth2 / 2, py - newHeight2 / 2, newWidth2, newHeight2);
                     g.DrawRectangle(rectPen, px - newWidth2 / 2, py - newHeight2 / 2, newWidth2, newHeight2);
                 }
@@ -209,28 +202,28 @@ namespace Obmero
                 // Grandparent boxes are 60% of the parent height. ty starts them topspace -
                 // topspace2 = 40 px above the parent box, so the pair spreads around the parent's
                 // midline.
-                int rheight3 = (int)(rheight * 0.6);
+                int parentHeight = (int)(rheight * 0.6);
                 int ty = ry - topspace + topspace2;
 
-                DrawRectangular(g, np, depth + 1, rx + rwidth + sright, ty, rwidth, rheight3);
-                DrawRectangular(g, nm, depth + 1, rx + rwidth + sright, ty + rheight3 + topspace2, rwidth, rheight3);
-                g.DrawLine(linePen, rx + rwidth + sr, ry + rheight / 2, rx + rwidth + sr, ty + rheight3 / 2);
-                g.DrawLine(linePen, rx + rwidth + sr, ry + rheight / 2, rx + rwidth + sr, ty + rheight3 + rheight3 / 2 + topspace2);
-                g.DrawString("10", raceFont, brushFont, rx + rwidth + sr, ty + rheight3 / 2 - 20);
-                g.DrawString("01", raceFont, brushFont, rx + rwidth + sr, ty + rheight3 + rheight3 / 2 + topspace2);
+                DrawRectangular(g, np, depth + 1, rx + rwidth + sright, ty, rwidth, parentHeight);
+                DrawRectangular(g, nm, depth + 1, rx + rwidth + sright, ty + parentHeight + topspace2, rwidth, parentHeight);
+                g.DrawLine(linePen, rx + rwidth + sr, ry + rheight / 2, rx + rwidth + sr, ty + parentHeight / 2);
+                g.DrawLine(linePen, rx + rwidth + sr, ry + rheight / 2, rx + rwidth + sr, ty + parentHeight + parentHeight / 2 + topspace2);
+                g.DrawString("10", raceFont, brushFont, rx + rwidth + sr, ty + parentHeight / 2 - 20);
+                g.DrawString("01", raceFont, brushFont, rx + rwidth + sr, ty + parentHeight + parentHeight / 2 + topspace2);
             }
             else if (depth == 2)
             {
                 // Two great-grandparent boxes plus one topspace2 gap exactly fill the height of
                 // their depth-2 child: 2*((h-10)/2) + 10 is h or h-1.
-                int rheight3 = (rheight-topspace2)/2;
+                int parentHeight = (rheight-topspace2)/2;
 
-                DrawRectangular(g, np, depth + 1, rx + rwidth + sright, ry, rwidth, rheight3);
-                DrawRectangular(g, nm, depth + 1, rx + rwidth + sright, ry + rheight3 + topspace2, rwidth, rheight3);
-                g.DrawString("10", raceFont, brushFont, rx + rwidth + sr, ry + rheight3 / 2 - 20);
-                g.DrawString("01", raceFont, brushFont, rx + rwidth + sr, ry + rheight3 + rheight3 / 2 + topspace2);
-                g.DrawLine(linePen, rx + rwidth + sr, ry + rheight / 2, rx + rwidth + sr, ry + rheight3 / 2);
-                g.DrawLine(linePen, rx + rwidth + sr, ry + rheight / 2, rx + rwidth + sr, ry + rheight3 + rheight3 / 2 + topspace2);
+                DrawRectangular(g, np, depth + 1, rx + rwidth + sright, ry, rwidth, parentHeight);
+                DrawRectangular(g, nm, depth + 1, rx + rwidth + sright, ry + parentHeight + topspace2, rwidth, parentHeight);
+                g.DrawString("10", raceFont, brushFont, rx + rwidth + sr, ry + parentHeight / 2 - 20);
+                g.DrawString("01", raceFont, brushFont, rx + rwidth + sr, ry + parentHeight + parentHeight / 2 + topspace2);
+                g.DrawLine(linePen, rx + rwidth + sr, ry + rheight / 2, rx + rwidth + sr, ry + parentHeight / 2);
+                g.DrawLine(linePen, rx + rwidth + sr, ry + rheight / 2, rx + rwidth + sr, ry + parentHeight + parentHeight / 2 + topspace2);
             }
 
             // A null node still gets an empty coloured box, so unknown ancestors keep their place
@@ -240,10 +233,10 @@ namespace Obmero
 
             if (node != null)
             {
-                SizeF size = g.MeasureString(d.pigeons[node.id].ringNumber.ToString(), ringFont);
+                SizeF size = g.MeasureString(d.pigeons[node.id].ringNumber, ringFont);
                 int strWidth = (int)size.Width;
 
-                g.DrawString(d.pigeons[node.id].ringNumber.ToString(), ringFont, brushFont, rx + rwidth/2 - strWidth/2, ry + topspace2 / 2);
+                g.DrawString(d.pigeons[node.id].ringNumber, ringFont, brushFont, rx + rwidth/2 - strWidth/2, ry + topspace2 / 2);
                 
                 // The breed line is drawn only when a race id is set and known. It is centred on
                 // the width of the bare name while the drawn text adds brackets, so it sits
@@ -288,28 +281,22 @@ namespace Obmero
             }
 
             Node np = null, nm = null;
-            if (node == null)
+            if (node != null)
             {
-                nm = null; np = null;
-            }
-            else
-            {
-                if (node.male == null) np = null;
-                else np = node.male;
-                if (node.female == null) nm = null;
-                else nm = node.female;
+                np = node.male;
+                nm = node.female;
             }
             if (depth == 0)
             {//ramka 1
-                int rheight3 = (int)(rheight * 0.7);
+                int parentHeight = (int)(rheight * 0.7);
 
-                DrawRectangularHeader(g, np, depth + 1, rx + rwidth + sright, topspace, rwidth, rheight3);
-                DrawRectangularHeader(g, nm, depth + 1, rx + rwidth + sright, this.height - topspace - rheight3, rwidth, rheight3);
+                DrawRectangularHeader(g, np, depth + 1, rx + rwidth + sright, topspace, rwidth, parentHeight);
+                DrawRectangularHeader(g, nm, depth + 1, rx + rwidth + sright, this.height - topspace - parentHeight, rwidth, parentHeight);
 
 
-                g.DrawString("10", raceFont, brushFont, rx + rwidth + sr, topspace + rheight3 / 2 - 20);
-                g.DrawString("01", raceFont, brushFont, rx + rwidth + sr, this.height - topspace - rheight3 / 2);
-                g.DrawLine(linePen, rx + rwidth + sr, this.height - topspace - rheight3 / 2, rx + rwidth + sr, topspace + rheight3 / 2);
+                g.DrawString("10", raceFont, brushFont, rx + rwidth + sr, topspace + parentHeight / 2 - 20);
+                g.DrawString("01", raceFont, brushFont, rx + rwidth + sr, this.height - topspace - parentHeight / 2);
+                g.DrawLine(linePen, rx + rwidth + sr, this.height - topspace - parentHeight / 2, rx + rwidth + sr, topspace + parentHeight / 2);
 
                 // Photos 1 and 3 go in the left band above and below the subject box, using ry -
                 // 30 as their height limit. Photo 2 sits between the two parent boxes. Photos
@@ -331,7 +318,7 @@ namespace Obmero
                         int newWidth2, newHeight2;
                         int py = ry + rheight / 2;
                         int px = rx + rwidth + sright + rwidth / 2 + topspace2;
-                        GetImageSize(photos[1], rwidth + sr + sright - 30, this.height - topspace - rheight3 - (topspace + rheight3 + 10), out newWidth2, out newHeight2);
+                        GetImageSize(photos[1], rwidth + sr + sright - 30, this.height - topspace - parentHeight - (topspace + parentHeight + 10), out newWidth2, out newHeight2);
                         g.DrawImage(photos[1], px - newWidth2 / 2, py - newHeight2 / 2, newWidth2, newHeight2);
                         g.DrawRectangle(rectPen, px - newWidth2 / 2, py - newHeight2 / 2, newWidth2, newHeight2);
                     }
@@ -350,15 +337,15 @@ namespace Obmero
             }
             else if (depth == 1)
             {
-                int rheight3 = (int)(rheight * 0.6);
+                int parentHeight = (int)(rheight * 0.6);
                 int ty = ry - topspace + topspace2;
 
-                DrawRectangularHeader(g, np, depth + 1, rx + rwidth + sright, ty, rwidth, rheight3);
-                DrawRectangularHeader(g, nm, depth + 1, rx + rwidth + sright, ty + rheight3 + topspace2, rwidth, rheight3);
-                g.DrawLine(linePen, rx + rwidth + sr, ry + rheight / 2, rx + rwidth + sr, ty + rheight3 / 2);
-                g.DrawLine(linePen, rx + rwidth + sr, ry + rheight / 2, rx + rwidth + sr, ty + rheight3 + rheight3 / 2 + topspace2);
-                g.DrawString("10", raceFont, brushFont, rx + rwidth + sr, ty + rheight3 / 2 - 20);
-                g.DrawString("01", raceFont, brushFont, rx + rwidth + sr, ty + rheight3 + rheight3 / 2 + topspace2);
+                DrawRectangularHeader(g, np, depth + 1, rx + rwidth + sright, ty, rwidth, parentHeight);
+                DrawRectangularHeader(g, nm, depth + 1, rx + rwidth + sright, ty + parentHeight + topspace2, rwidth, parentHeight);
+                g.DrawLine(linePen, rx + rwidth + sr, ry + rheight / 2, rx + rwidth + sr, ty + parentHeight / 2);
+                g.DrawLine(linePen, rx + rwidth + sr, ry + rheight / 2, rx + rwidth + sr, ty + parentHeight + parentHeight / 2 + topspace2);
+                g.DrawString("10", raceFont, brushFont, rx + rwidth + sr, ty + parentHeight / 2 - 20);
+                g.DrawString("01", raceFont, brushFont, rx + rwidth + sr, ty + parentHeight + parentHeight / 2 + topspace2);
             }
 
             g.FillRectangle(rectBrush, rx, ry, rwidth, rheight);
@@ -367,9 +354,9 @@ namespace Obmero
             if (node != null)
             {
                 int strWidth;
-                SizeF size = g.MeasureString(d.pigeons[node.id].ringNumber.ToString(), ringFont);
+                SizeF size = g.MeasureString(d.pigeons[node.id].ringNumber, ringFont);
                 strWidth = (int)size.Width;
-                g.DrawString(d.pigeons[node.id].ringNumber.ToString(), ringFont, brushFont, rx + rwidth / 2 - strWidth / 2, ry + topspace2 / 2);
+                g.DrawString(d.pigeons[node.id].ringNumber, ringFont, brushFont, rx + rwidth / 2 - strWidth / 2, ry + topspace2 / 2);
 
                 if (d.pigeons[node.id].race != null && d.races.ContainsKey(d.pigeons[node.id].race))
                 {
@@ -399,21 +386,15 @@ namespace Obmero
 
             Node np = null, nm = null;
 
-            if (node == null)
+            if (node != null)
             {
-                nm = null; np = null;
-            }
-            else
-            {
-                if (node.male == null) np = null;
-                else np = node.male;
-                if (node.female == null) nm = null;
-                else nm = node.female;
+                np = node.male;
+                nm = node.female;
             }
 
             if (depth != 0)
             {
-                g.DrawLine(linePen, rx + rwidth / 2, ry, rx + rwidth / 2, ry + -sr);                             
+                g.DrawLine(linePen, rx + rwidth / 2, ry, rx + rwidth / 2, ry - sr);                             
             }
             // Only depth 3 lacks a downward stub, because nothing is drawn below the last row.
             if (depth != 3)
@@ -450,21 +431,21 @@ namespace Obmero
             {//ramka 2
                 // Children are placed 2*topspace2 = 20 px either side of this box's centre line.
                 // The horizontal connector spans between the children's midpoints.
-                int rwidth2 = (int)(rwidth * 0.85);
-                g.DrawLine(linePen, rx + rwidth / 2 + (topspace2*2) + (rwidth2/2), ry + rheight + sr, rx + rwidth/2 - (topspace2 * 2) -  (rwidth2 / 2), ry + rheight + sr);
-                DrawPyramidal(g, np, depth + 1, rx + rwidth / 2 + (topspace2*2), ry + rheight + sright, rwidth2, rheight);
-                DrawPyramidal(g, nm, depth + 1, rx + rwidth / 2 - (topspace2*2) - rwidth2, ry + rheight + sright, rwidth2, rheight);
-                g.DrawString("01", raceFont, brushFont, rx + rwidth / 2 - (topspace2 * 2) - (rwidth2 / 2), ry + rheight + sr - 20);
-                g.DrawString("10", raceFont, brushFont, rx + rwidth / 2 + (topspace2 * 2) + (rwidth2 / 2)-20, ry + rheight + sr - 20);
+                int parentWidth = (int)(rwidth * 0.85);
+                g.DrawLine(linePen, rx + rwidth / 2 + (topspace2*2) + (parentWidth/2), ry + rheight + sr, rx + rwidth/2 - (topspace2 * 2) -  (parentWidth / 2), ry + rheight + sr);
+                DrawPyramidal(g, np, depth + 1, rx + rwidth / 2 + (topspace2*2), ry + rheight + sright, parentWidth, rheight);
+                DrawPyramidal(g, nm, depth + 1, rx + rwidth / 2 - (topspace2*2) - parentWidth, ry + rheight + sright, parentWidth, rheight);
+                g.DrawString("01", raceFont, brushFont, rx + rwidth / 2 - (topspace2 * 2) - (parentWidth / 2), ry + rheight + sr - 20);
+                g.DrawString("10", raceFont, brushFont, rx + rwidth / 2 + (topspace2 * 2) + (parentWidth / 2)-20, ry + rheight + sr - 20);
             }
             else if (depth == 2)
             {//ramka 3
-                int rwidth2 = (int)(rwidth * 0.5);
-                g.DrawLine(linePen, rx + rwidth / 2 + topspace2 / 2 + rwidth2 / 2, ry + rheight + sr, rx + rwidth / 2 - topspace2 / 2 - rwidth2 / 2, ry + rheight + sr);
-                DrawPyramidal(g, np, depth + 1, rx + rwidth / 2 + topspace2/2, ry + rheight + sright,rwidth2, rheight);
-                DrawPyramidal(g, nm, depth + 1, rx + rwidth / 2 - topspace2/2 - rwidth2, ry + rheight + sright, rwidth2, rheight);
-                g.DrawString("01", raceFont, brushFont, rx + rwidth / 2 - topspace2 / 2 - rwidth2 / 2, ry + rheight + sr - 20);
-                g.DrawString("10", raceFont, brushFont, rx + rwidth / 2 + topspace2 / 2 + rwidth2 / 2 - 20, ry + rheight + sr - 20);
+                int parentWidth = (int)(rwidth * 0.5);
+                g.DrawLine(linePen, rx + rwidth / 2 + topspace2 / 2 + parentWidth / 2, ry + rheight + sr, rx + rwidth / 2 - topspace2 / 2 - parentWidth / 2, ry + rheight + sr);
+                DrawPyramidal(g, np, depth + 1, rx + rwidth / 2 + topspace2/2, ry + rheight + sright,parentWidth, rheight);
+                DrawPyramidal(g, nm, depth + 1, rx + rwidth / 2 - topspace2/2 - parentWidth, ry + rheight + sright, parentWidth, rheight);
+                g.DrawString("01", raceFont, brushFont, rx + rwidth / 2 - topspace2 / 2 - parentWidth / 2, ry + rheight + sr - 20);
+                g.DrawString("10", raceFont, brushFont, rx + rwidth / 2 + topspace2 / 2 + parentWidth / 2 - 20, ry + rheight + sr - 20);
             }
 
             g.FillRectangle(rectBrush, rx, ry, rwidth, rheight);
@@ -608,10 +589,10 @@ namespace Obmero
 			}
             if (lt == LineageType.Rectangular)
             {
-                // rh is used as the box width. With width 1200: (1200 - 100 - 150) / 4 = 237 px
-                // for each of the four columns.
-                int rh = (width - (2 * sright) - (dcount * sright)) / (1 + dcount);
-                this.DrawRectangular(g, n, 0, sright, (height / 2) - (height / 3 / 2), rh, height / 3);
+                // rw is the box width. With width 1200: (1200 - 100 - 150) / 4 = 237 px for each
+                // of the four columns.
+                int rw = (width - (2 * sright) - (dcount * sright)) / (1 + dcount);
+                this.DrawRectangular(g, n, 0, sright, (height / 2) - (height / 3 / 2), rw, height / 3);
             }
             else if (lt == LineageType.Pyramidal)  
             {
@@ -624,29 +605,29 @@ namespace Obmero
             else if (lt == LineageType.RectangularWithHeader)
             {
                 dcount = 2;
-                int dh2 = height; int dw2 = width;
+                int pageHeight = height; int pageWidth = width;
                 // The bands taken out are 150 header + 150 footer + 250 note + 20 margin = 570 px.
                 // The chart is drawn off-screen at this reduced height, the fields are restored,
                 // and the bitmap is placed 150 px down under the header.
                 height = height - 150 - 150 - 250 - 20;
                 Image img = new Bitmap(width, height);
                 Graphics g2 = Graphics.FromImage(img);
-                int rh = (width - (2 * sright) - (dcount * sright)) / (dcount + 1);
-                this.DrawRectangularHeader(g2, n, 0, sright, (height / 2) - (height / 3 / 2), rh, height / 3);
-                width = dw2; height = dh2;
+                int rw = (width - (2 * sright) - (dcount * sright)) / (dcount + 1);
+                this.DrawRectangularHeader(g2, n, 0, sright, (height / 2) - (height / 3 / 2), rw, height / 3);
+                width = pageWidth; height = pageHeight;
                 g.DrawImage(img, 0, 150);
                 g2.Dispose(); img.Dispose();
 
                 // The header, note and footer images are loaded from curDir on every call and
                 // released once drawn.
-                Image img2 = Image.FromFile(db.Inst.curDir + "data/gfx/header.png");
-                Image img3 = Image.FromFile(db.Inst.curDir + "data/gfx/note.png");
-                Image img4 = Image.FromFile(db.Inst.curDir + "data/gfx/footer.png");
+                Image headerImg = Image.FromFile(db.Inst.curDir + "data/gfx/header.png");
+                Image noteImg = Image.FromFile(db.Inst.curDir + "data/gfx/note.png");
+                Image footerImg = Image.FromFile(db.Inst.curDir + "data/gfx/footer.png");
 
-                g.DrawImage(img2, 0, 0, width, img2.Height);
-                g.DrawImage(img4, 0, height - 150, width, img4.Height);
-                g.DrawImage(img3, 50, height - 150 - 250-10, width-100, 250);
-                img2.Dispose(); img3.Dispose(); img4.Dispose();
+                g.DrawImage(headerImg, 0, 0, width, headerImg.Height);
+                g.DrawImage(footerImg, 0, height - 150, width, footerImg.Height);
+                g.DrawImage(noteImg, 50, height - 150 - 250-10, width-100, 250);
+                headerImg.Dispose(); noteImg.Dispose(); footerImg.Dispose();
 
                 Drawer.DrawNote(g, 50, height - 150 - 250-10, width-100, 250, Obmero.TextJustifyX.Center, Obmero.TextJustifyY.Center, db.Inst.pigeons[pid].bigNote, noteFont2, brushFont);
 
