@@ -42,7 +42,7 @@ namespace Obmero
                 }
                 else if (spaceIndex == -1)
                 {
-                    words.Add(text.Substring(0, text.Length).Trim());
+                    words.Add(text.Trim());
                     break;
                 }
                 else
@@ -94,7 +94,7 @@ namespace Obmero
             {
                 // Wrapping uses the font from before the reduction in this pass, while height is
                 // measured with the smaller one.
-                note = Obmero.Drawer.DivideText(g, orgNote, maxWidth, fo);
+                note = DivideText(g, orgNote, maxWidth, fo);
                 Font smaller = new Font(font.FontFamily, fo.Size - 0.5f, font.Style);
                 // Only the fonts made here are released, never the caller's.
                 if (fo != font)

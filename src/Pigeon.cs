@@ -71,7 +71,7 @@ namespace Obmero
         }
 
         /// <summary>
-        /// Never null: Lineage reads the size of the icon before it checks it.
+        /// Never null: it loads one of the shipped icons.
         /// </summary>
         public Image GetSexImage()
         {
